@@ -9,10 +9,7 @@ using Jotunn.Entities;
 using Jotunn.Managers;
 using Jotunn.Configs;
 using Jotunn.Utils;
-using BepInEx.Configuration;
 using static Heightmap;
-using UnityEngine.SceneManagement;
-using UnityEngine.Rendering;
 using SpawnThat.Spawners;
 
 namespace SkitteringMadness
@@ -108,8 +105,10 @@ namespace SkitteringMadness
 
             LoadBundle();
             LoadAssets();
+            AddSpawners();
             AddScorpions();
             PrefabManager.OnVanillaPrefabsAvailable += FixSFX;
+            ZoneManager.OnVanillaLocationsAvailable += AddLocations;
 
             try
             {
