@@ -28,7 +28,7 @@ namespace SkitteringMadness {
     }
 
     public static void AddWord(object[] element) {
-      MethodInfo dynMethod = AccessTools.Method(typeof(Localization), "AddWord", null, null);
+      MethodInfo dynMethod = AccessTools.Method(typeof(Localization), "AddWord");
       dynMethod.Invoke(lcl, element);
 
     }
