@@ -99,9 +99,9 @@ namespace SkitteringMadness
         internal static BepInEx.Logging.ManualLogSource Log;
         private void Awake()
         {
-            Log = base.Logger;
+            Log = Logger;
 
-            _harmony = Harmony.CreateAndPatchAll(System.Reflection.Assembly.GetExecutingAssembly(), PluginGUID);
+            _harmony = Harmony.CreateAndPatchAll(Assembly.GetExecutingAssembly(), PluginGUID);
 
             LoadBundle();
             LoadAssets();
@@ -121,7 +121,7 @@ namespace SkitteringMadness
         }
         public void LoadBundle()
         {
-            this.ScorpionBundle = AssetUtils.LoadAssetBundleFromResources("scorpions", Assembly.GetExecutingAssembly());
+            ScorpionBundle = AssetUtils.LoadAssetBundleFromResources("scorpions", Assembly.GetExecutingAssembly());
         }
 
         private void LoadAssets()
@@ -646,7 +646,7 @@ namespace SkitteringMadness
             ConfigureWorldSpawner(config);
             }
             catch (Exception e) {
-            System.Console.WriteLine($"Something went horribly wrong adding spawners for There Be Orcs: {e.Message}\nStackTrace:\n{e.StackTrace}");
+            Console.WriteLine($"Something went horribly wrong adding spawners for There Be Orcs: {e.Message}\nStackTrace:\n{e.StackTrace}");
             }
         }
         private static void ConfigureWorldSpawner(ISpawnerConfigurationCollection config) {
