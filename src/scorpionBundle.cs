@@ -303,9 +303,6 @@ namespace SkitteringMadness
         private void AddScorpions()
         {
             try{
-            GameObject scorp1pr = Scorpion1;
-            bool fixReference1 = false;
-            
             var creature1 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -327,12 +324,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp1 = new CustomCreature(scorp1pr, fixReference1, creature1);
+            CustomCreature scorp1 = new CustomCreature(Scorpion1, false, creature1);
             CreatureManager.Instance.AddCreature(scorp1);
 
-            GameObject scorp2pr = Scorpion2;
-            bool fixReference2 = false;
-            
             var creature2 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -354,12 +348,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp2 = new CustomCreature(scorp2pr, fixReference2, creature2);
+            CustomCreature scorp2 = new CustomCreature(Scorpion2, false, creature2);
             CreatureManager.Instance.AddCreature(scorp2);
 
-            GameObject scorp3pr = Scorpion3;
-            bool fixReference3 = false;
-            
             var creature3 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -381,12 +372,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp3 = new CustomCreature(scorp3pr, fixReference3, creature3);
+            CustomCreature scorp3 = new CustomCreature(Scorpion3, false, creature3);
             CreatureManager.Instance.AddCreature(scorp3);
 
-            GameObject scorp4pr = Scorpion4;
-            bool fixReference4 = false;
-            
             var creature4 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -408,12 +396,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp4 = new CustomCreature(scorp4pr, fixReference4, creature4);
+            CustomCreature scorp4 = new CustomCreature(Scorpion4, false, creature4);
             CreatureManager.Instance.AddCreature(scorp4);
 
-            GameObject scorp5pr = Scorpion5;
-            bool fixReference5 = false;
-            
             var creature5 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -435,12 +420,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp5 = new CustomCreature(scorp5pr, fixReference5, creature5);
+            CustomCreature scorp5 = new CustomCreature(Scorpion5, false, creature5);
             CreatureManager.Instance.AddCreature(scorp5);
 
-            GameObject scorp6pr = Scorpion6;
-            bool fixReference6 = false;
-            
             var creature6 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -462,12 +444,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp6 = new CustomCreature(scorp6pr, fixReference6, creature6);
+            CustomCreature scorp6 = new CustomCreature(Scorpion6, false, creature6);
             CreatureManager.Instance.AddCreature(scorp6);
 
-            GameObject scorp7pr = Scorpion7;
-            bool fixReference7 = false;
-            
             var creature7 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -489,12 +468,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp7 = new CustomCreature(scorp7pr, fixReference7, creature7);
+            CustomCreature scorp7 = new CustomCreature(Scorpion7, false, creature7);
             CreatureManager.Instance.AddCreature(scorp7);
 
-            GameObject scorp8pr = Scorpion8;
-            bool fixReference8 = false;
-            
             var creature8 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -516,12 +492,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp8 = new CustomCreature(scorp8pr, fixReference8, creature8);
+            CustomCreature scorp8 = new CustomCreature(Scorpion8, false, creature8);
             CreatureManager.Instance.AddCreature(scorp8);
 
-            GameObject scorp9pr = Scorpion9;
-            bool fixReference9 = false;
-            
             var creature9 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -543,12 +516,9 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature scorp9 = new CustomCreature(scorp9pr, fixReference9, creature9);
+            CustomCreature scorp9 = new CustomCreature(Scorpion9, false, creature9);
             CreatureManager.Instance.AddCreature(scorp9);
 
-            GameObject bosspr = ScorpionBoss;
-            bool fixReference10 = false;
-            
             var creature10 = new CreatureConfig
             {
                 DropConfigs = new DropConfig[]
@@ -570,7 +540,7 @@ namespace SkitteringMadness
             }
             };
 
-            CustomCreature boss = new CustomCreature(bosspr, fixReference10, creature10);
+            CustomCreature boss = new CustomCreature(ScorpionBoss, false, creature10);
             CreatureManager.Instance.AddCreature(boss);}
             catch (Exception ex){Logger.LogWarning($"Exception caught while adding Skittering Madness creatures: {ex}");}
         }
